@@ -1,0 +1,300 @@
+using Newtonsoft.Json;
+using RisingWorld.Data;
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+
+
+public class LogFileParser
+{
+	public List<GameCommandCls> ParseFile(string filePath)
+	{
+		List<GameCommandCls> list = new List<GameCommandCls>();
+		try
+		{
+			using (StreamReader streamReader = new StreamReader(filePath))
+			{
+				bool flag = false;
+				// Group 1 is the command, group 2 the first color tag with parameters, group 4 the
+				// trailing // description; group 3 is never read.
+				Regex regex = new Regex("^Console:\\s*([a-zA-Z0-9]+)\\s*(<color=.*?>)?\\s*(<color=.*?>)?\\s*(//.*)?$");
+				string text;
+				while ((text = streamReader.ReadLine()) != null)
+				{
+					// Lines before this marker are ignored; once seen, every later line is tested,
+					// so a second marker changes nothing.
+					if (text.Contains("=========== ALL COMMANDS ==========="))
+					{
+						flag = true;
+					}
+					else
+					{
+						if (!flag)
+						{
+							continue;
+						}
+						Match match = regex.Match(text);
+						if (!match.Success)
+						{
+							continue;
+						}
+						string value = match.Groups[1].Value;
+						string value2 = match.Groups[2].Value;
+						if (!string.IsNullOrWhiteSpace(value2))
+						{
+							value2 = Regex.Replace(value2, "<color=#.*?>", "").Trim();
+						}
+						else
+						{
+							value2 = "-";
+						}
+						// Stripping the color tag can leave nothing, so the empty case falls back
+						// to "-" a second time.
+						if (string.IsNullOrWhiteSpace(value2))
+						{
+							value2 = "-";
+						}
+						if (value2.EndsWith("</color>"))
+						{
+							// Replace removes every closing tag, not only the trailing one.
+							value2 = value2.Replace("</color>", "").Trim();
+						}
+						if (value2.Contains("noparse"))
+						{
+							value2 = value2.Replace("<noparse>", "");
+							value2 = value2.Replace("</noparse>", "").Trim();
+						}
+						//Description feld
+						string descMatch = match.Groups[4].Value ?? "";
+						// Every "//" is removed, including ones inside the description text.
+						descMatch = (!string.IsNullOrWhiteSpace(descMatch)) ? descMatch.Replace("//", "").Trim() : "";
+						if (descMatch.EndsWith("</color>"))
+						{
+							descMatch = descMatch.Replace("</color>", "").Trim();
+						}
+
+						if (descMatch.Contains("noparse"))
+						{
+							descMatch = descMatch.Replace("<noparse>", "");
+							descMatch = descMatch.Replace("</noparse>", "").Trim();
+						}
+						GameCommandCls item = new GameCommandCls
+						{
+							Befehl = value,
+							Parameter = value2,
+							Description = descMatch, //RIWO Org text
+							Beschreibung = "DE",
+							Gruppe = ""
+						};
+						list.Add(item);
+					}
+				}
+			}
+			// Sorting is ordinal-insensitive by default culture compare; the list is returned
+			// sorted by command name, and on any read error the commands collected so far are
+			// returned unsorted.
+			list = (from cmd in list
+					orderby cmd.Befehl
+					select cmd).ToList();
+		}
+		catch (Exception ex)
+		{
+			Console.WriteLine("Fehler beim Lesen der Datei: " + ex.Message);
+		}
+		return list;
+	}
+
+	public GameCommandCls Get_ElementByCommandName(List<GameCommandCls> commandList_FromLogFile, string Konsolenbefehl)
+	{
+		foreach (GameCommandCls item in commandList_FromLogFile)
+		{
+			if (item.Befehl.Equals(Konsolenbefehl, StringComparison.OrdinalIgnoreCase))
+			{
+				return item;
+			}
+		}
+		return null;
+	}
+
+	public bool Generate_AllWikiTables(List<GameCommandCls> commandList_FromLogFile, List<GameCommandCls> gameCommandList_ToMerge, string sStartupPath)
+	{
+		if (commandList_FromLogFile == null && gameCommandList_ToMerge == null)
+		{
+			//ERRO
+			return false;
+		}
+		if (string.IsNullOrEmpty(sStartupPath))
+		{
+			//ERRO
+			return false;
+		}
+		//######################
+
+		//### Suche nach den DE Texten für den entsprechenden Befehl
+		List<GameCommandCls> list = new List<GameCommandCls>();
+		// Tracks commands already emitted so a command listed twice in the log appears only once,
+		// keeping its first occurrence.
+		List<string> list2 = new List<string>();
+		// Throws if the log list is null, even though the check above only rejects both being
+		// null.
+		foreach (GameCommandCls item in commandList_FromLogFile)
+		{
+			GameCommandCls gameCommandCls = null;
+			string ConsoleCommand = item.Befehl;
+			if (!list2.Contains(ConsoleCommand))
+			{
+				// Lookup ignores case; the first match in the merge list wins.
+				gameCommandCls = Get_ElementByCommandName(gameCommandList_ToMerge, ConsoleCommand);
+				if (gameCommandCls != null)
+				{
+					// Puts a wiki line break before a parenthesised note, e.g. "<x> (opt)" becomes
+					// "<x> <br/>(opt)"; only one to three spaces are handled.
+					if (item.Parameter.Contains("> ") && item.Parameter.Contains(" (") && item.Parameter.Contains(")"))
+					{
+						item.Parameter = item.Parameter.Replace("> (", "> <br/>(");
+						item.Parameter = item.Parameter.Replace(">  (", "> <br/>(");
+						item.Parameter = item.Parameter.Replace(">   (", "> <br/>(");
+					}
+
+					item.Beschreibung = gameCommandCls.Beschreibung;
+					item.Gruppe = gameCommandCls.Gruppe;
+					// Log text has priority; the merge file's English text is used only when the
+					// log gave none.
+					if (string.IsNullOrEmpty(item.Description))//RIWO Org text
+					{
+						//No RIWO text from  Log file, fallback
+						//Use original RIWO text from external json merge file
+						item.Description = gameCommandCls.Description;
+					}
+				}
+				list2.Add(ConsoleCommand);
+				list.Add(item);
+			}
+		}
+		//######################
+
+
+		Generate_AllWikiTables(list, sStartupPath);
+		return true;
+	}
+
+	public bool Generate_AllWikiTables(List<GameCommandCls> commandList, string sStartupPath)
+	{
+		if (string.IsNullOrEmpty(sStartupPath))
+		{
+			//ERRO
+			return false;
+		}
+		Generate_WikiTable(commandList, "Alle", sStartupPath);
+		Dictionary<string, List<GameCommandCls>> dictionary = new Dictionary<string, List<GameCommandCls>>();
+		// Commands without a group go to "Sonstige"; a comma list like "A, B" puts the command
+		// into both groups A and B.
+		foreach (GameCommandCls command in commandList)
+		{
+			if (string.IsNullOrEmpty(command.Gruppe))
+			{
+				if (!dictionary.ContainsKey("Sonstige"))
+				{
+					dictionary["Sonstige"] = new List<GameCommandCls>();
+				}
+				dictionary["Sonstige"].Add(command);
+			}
+			else
+			{
+				string[] array;
+				array = command.Gruppe.Split(new char[]
+				{
+				','
+				}, StringSplitOptions.RemoveEmptyEntries);
+
+				foreach (string text in array)
+				{
+					string text2 = text.Trim();
+					if (!dictionary.ContainsKey(text2))
+					{
+						dictionary[text2] = new List<GameCommandCls>();
+					}
+					dictionary[text2].Add(command);
+				}
+			}
+		}
+		foreach (KeyValuePair<string, List<GameCommandCls>> item in dictionary)
+		{
+			string key = item.Key;
+			List<GameCommandCls> value = item.Value;
+			Generate_WikiTable(value, key, sStartupPath);
+		}
+		return true;
+	}
+	/// <summary>
+	/// Writes one table file per group and returns the markup, or "" without writing when the list
+	/// is empty.
+	/// </summary>
+	private string Generate_WikiTable(List<GameCommandCls> commandList, string sGruppenName, string sStartupPath)
+	{
+		string result = "";
+		if (commandList == null || !(commandList.Count > 0))
+		{
+			//Nodata
+			return "";
+		}
+		string str2 = "Konsolenbefehle " + sGruppenName;
+		string text = " sortable";
+		string text2 = " mw-collapsible";
+		string text3 = " style=\"margin-left:1px;\" ";
+		string text4 = "";
+		// Collapsible class is used only with a caption, and the caption is always empty here.
+		if (string.IsNullOrEmpty(text4))
+		{
+			text2 = "";
+		}
+		result = "";
+		result = result + "{| class=\"wikitable" + text + text2 + "\" ";
+		result += text3;
+		result += "\r\n";
+		if (!string.IsNullOrEmpty(text4))
+		{
+			result = result + "|+ " + text4 + " \r\n";
+			result += "|-";
+			result += "\r\n";
+		}
+
+		result += "! Befehl \r\n";//command
+		result += "! Parameter \r\n";//Argument
+		result += "! Beschreibung !! Description<br/>(orginal) \r\n";
+		
+		foreach (GameCommandCls command in commandList)
+		{
+			result += "|-";
+			result += "\r\n";
+			result = result + "|  " + command.Befehl + " \r\n";
+			result = result + "|  " + command.Parameter + " \r\n";
+			result = result + "|  " + command.Beschreibung + " \r\n";//DE first
+			result = result + "|  " + command.Description + " \r\n";//EN RIWO Org.
+		}
+		result += "|} ";
+		result += "\r\n";
+		// The output folder must already exist; File.CreateText overwrites an existing file.
+		string tmpPath = $"{sStartupPath}\\output\\Konsolenbefehle\\{str2} - MediaWiki.txt";
+		using (StreamWriter streamWriter = File.CreateText(tmpPath))
+		{
+			streamWriter.Write(result);
+		}
+		//######
+		//CONVERT ALL AS JSON
+		//
+		if ((sGruppenName == "Alle") && (commandList.Count >= 90))
+		{
+			string tmpPath2 = $"{sStartupPath}\\output\\Konsolenbefehle\\commandList_Merged.json";
+			string serializedJson = JsonConvert.SerializeObject(commandList, Formatting.Indented);
+			using (StreamWriter streamWriter = File.CreateText(tmpPath2))
+			{
+				streamWriter.Write(serializedJson);
+			}
+		}
+		return result;
+
+	}
+}
