@@ -120,7 +120,7 @@ public class LogFileParser
 
 	public bool Generate_AllWikiTables(List<GameCommandCls> commandList_FromLogFile, List<GameCommandCls> gameCommandList_ToMerge, string sStartupPath)
 	{
-		if (commandList_FromLogFile == null && gameCommandList_ToMerge == null)
+		if (commandList_FromLogFile == null || gameCommandList_ToMerge == null)
 		{
 			//ERRO
 			return false;
@@ -137,8 +137,6 @@ public class LogFileParser
 		// Tracks commands already emitted so a command listed twice in the log appears only once,
 		// keeping its first occurrence.
 		List<string> list2 = new List<string>();
-		// Throws if the log list is null, even though the check above only rejects both being
-		// null.
 		foreach (GameCommandCls item in commandList_FromLogFile)
 		{
 			GameCommandCls gameCommandCls = null;

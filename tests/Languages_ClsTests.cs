@@ -41,4 +41,13 @@ public class Languages_ClsTests
 
 		Assert.Equal("Table", Read(LanguageJson, "fr")["mwtTable"]);
 	}
+
+	[Fact]
+	public void Read_LanguageFile_ColorKeyHeldEarlier_KeepsTheEarlierValue()
+	{
+		Dictionary<string, string> lookup = Read(LanguageJson.Replace("'red'", "'bear'"), "en");
+
+		Assert.Equal("Bär", lookup["bear"]);
+		Assert.Equal("Tagebuch", lookup["title"]);
+	}
 }

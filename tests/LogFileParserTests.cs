@@ -64,4 +64,15 @@ public class LogFileParserTests
 		string json = File.ReadAllText(Path.Combine(dir, "output", "Konsolenbefehle", "commandList_Merged.json"));
 		Assert.Equal(90, JsonConvert.DeserializeObject<List<GameCommandCls>>(json).Count);
 	}
+
+	[Fact]
+	public void Generate_AllWikiTables_EitherListNull_ReturnsFalseAndWritesNothing()
+	{
+		Directory.CreateDirectory(Path.Combine(dir, "output", "Konsolenbefehle"));
+		List<GameCommandCls> list = new List<GameCommandCls> { new GameCommandCls { Befehl = "help", Parameter = "-" } };
+
+		Assert.False(new LogFileParser().Generate_AllWikiTables(null, list, dir));
+		Assert.False(new LogFileParser().Generate_AllWikiTables(list, null, dir));
+		Assert.Empty(Directory.GetFiles(Path.Combine(dir, "output", "Konsolenbefehle")));
+	}
 }

@@ -145,9 +145,7 @@ namespace RisingWorld.StreamingAssets
                 JProperty keyValuePair = (JProperty)item;
                 String keyValue_Key = keyValuePair.Name;
                 string val = item.First().ToString();
-                // Add throws if an earlier section already stored this key. This loop has no try
-                // block, so such a clash ends the build.
-                LangDictionary.Add(keyValue_Key, val);
+                addToDictionary(keyValue_Key, val);
             }
 
             dicToken = this.SelectToken_List("construction");
