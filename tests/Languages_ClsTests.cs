@@ -50,4 +50,13 @@ public class Languages_ClsTests
 		Assert.Equal("Bär", lookup["bear"]);
 		Assert.Equal("Tagebuch", lookup["title"]);
 	}
+
+	[Fact]
+	public void Read_LanguageFile_NoFileNamed_LeavesTheLookupEmpty()
+	{
+		Languages_Cls languages = new Languages_Cls("", "de");
+		languages.Read_LanguageFile();
+
+		Assert.Empty(languages.LangDictionary);
+	}
 }

@@ -28,9 +28,9 @@ namespace RisingWorld.StreamingAssets
         {
             jsonLanguageObj = this.getLanguage_JsonObject();
 
-            // Only builds the lookup when it is empty, so a second call re-reads the JSON but
-            // keeps the existing entries.
-            if (LangDictionary == null || LangDictionary.Count == 0)
+            // Only builds the lookup when a file was read and the lookup is empty, so a second call
+            // re-reads the JSON but keeps the existing entries.
+            if (jsonLanguageObj != null && (LangDictionary == null || LangDictionary.Count == 0))
             {
                 GetLanguageDictionary();
             }
@@ -54,8 +54,8 @@ namespace RisingWorld.StreamingAssets
             setting.DuplicatePropertyNameHandling = DuplicatePropertyNameHandling.Replace;
             JObject myJsonObj = null;
 
-            // A missing file gives null instead of throwing. Later token lookups on a null object
-            // will fail, so the path from the config must be valid before the lookup is built.
+            // A missing file gives null instead of throwing, and Read_LanguageFile then builds no
+            // lookup.
             if (!File.Exists(jsonFileName))
             {
                 MessageBox.Show("Fehler !!! \r\n" + " in der " + "Datei " + "\\setup\\config.json " +
