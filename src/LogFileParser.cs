@@ -16,75 +16,75 @@ public class LogFileParser
 		{
 			using (StreamReader streamReader = new StreamReader(filePath))
 			{
-				bool flag = false;
+				bool allCommandsFound = false;
 				// Group 1 is the command, group 2 the first color tag with parameters, group 4 the
 				// trailing // description; group 3 is never read.
 				Regex regex = new Regex("^Console:\\s*([a-zA-Z0-9]+)\\s*(<color=.*?>)?\\s*(<color=.*?>)?\\s*(//.*)?$");
-				string text;
-				while ((text = streamReader.ReadLine()) != null)
+				string line;
+				while ((line = streamReader.ReadLine()) != null)
 				{
 					// Lines before this marker are ignored; once seen, every later line is tested,
 					// so a second marker changes nothing.
-					if (text.Contains("=========== ALL COMMANDS ==========="))
+					if (line.Contains("=========== ALL COMMANDS ==========="))
 					{
-						flag = true;
+						allCommandsFound = true;
 					}
 					else
 					{
-						if (!flag)
+						if (!allCommandsFound)
 						{
 							continue;
 						}
-						Match match = regex.Match(text);
+						Match match = regex.Match(line);
 						if (!match.Success)
 						{
 							continue;
 						}
-						string value = match.Groups[1].Value;
-						string value2 = match.Groups[2].Value;
-						if (!string.IsNullOrWhiteSpace(value2))
+						string befehl = match.Groups[1].Value;
+						string parameter = match.Groups[2].Value;
+						if (!string.IsNullOrWhiteSpace(parameter))
 						{
-							value2 = Regex.Replace(value2, "<color=#.*?>", "").Trim();
+							parameter = Regex.Replace(parameter, "<color=#.*?>", "").Trim();
 						}
 						else
 						{
-							value2 = "-";
+							parameter = "-";
 						}
 						// Stripping the color tag can leave nothing, so the empty case falls back
 						// to "-" a second time.
-						if (string.IsNullOrWhiteSpace(value2))
+						if (string.IsNullOrWhiteSpace(parameter))
 						{
-							value2 = "-";
+							parameter = "-";
 						}
-						if (value2.EndsWith("</color>"))
+						if (parameter.EndsWith("</color>"))
 						{
 							// Replace removes every closing tag, not only the trailing one.
-							value2 = value2.Replace("</color>", "").Trim();
+							parameter = parameter.Replace("</color>", "").Trim();
 						}
-						if (value2.Contains("noparse"))
+						if (parameter.Contains("noparse"))
 						{
-							value2 = value2.Replace("<noparse>", "");
-							value2 = value2.Replace("</noparse>", "").Trim();
+							parameter = parameter.Replace("<noparse>", "");
+							parameter = parameter.Replace("</noparse>", "").Trim();
 						}
 						//Description feld
-						string descMatch = match.Groups[4].Value ?? "";
+						string description = match.Groups[4].Value;
 						// Every "//" is removed, including ones inside the description text.
-						descMatch = (!string.IsNullOrWhiteSpace(descMatch)) ? descMatch.Replace("//", "").Trim() : "";
-						if (descMatch.EndsWith("</color>"))
+						description = (!string.IsNullOrWhiteSpace(description)) ? description.Replace("//", "").Trim() : "";
+						if (description.EndsWith("</color>"))
 						{
-							descMatch = descMatch.Replace("</color>", "").Trim();
+							description = description.Replace("</color>", "").Trim();
 						}
 
-						if (descMatch.Contains("noparse"))
+						if (description.Contains("noparse"))
 						{
-							descMatch = descMatch.Replace("<noparse>", "");
-							descMatch = descMatch.Replace("</noparse>", "").Trim();
+							description = description.Replace("<noparse>", "");
+							description = description.Replace("</noparse>", "").Trim();
 						}
 						GameCommandCls item = new GameCommandCls
 						{
-							Befehl = value,
-							Parameter = value2,
-							Description = descMatch, //RIWO Org text
+							Befehl = befehl,
+							Parameter = parameter,
+							Description = description, //RIWO Org text
 							Beschreibung = "DE",
 							Gruppe = ""
 						};
@@ -92,7 +92,7 @@ public class LogFileParser
 					}
 				}
 			}
-			// Sorting is ordinal-insensitive by default culture compare; the list is returned
+			// Sorting uses the current culture's compare; the list is returned
 			// sorted by command name, and on any read error the commands collected so far are
 			// returned unsorted.
 			list = (from cmd in list
