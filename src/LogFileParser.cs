@@ -133,19 +133,18 @@ public class LogFileParser
 		//######################
 
 		//### Suche nach den DE Texten für den entsprechenden Befehl
-		List<GameCommandCls> list = new List<GameCommandCls>();
+		List<GameCommandCls> mergedList = new List<GameCommandCls>();
 		// Tracks commands already emitted so a command listed twice in the log appears only once,
 		// keeping its first occurrence.
-		List<string> list2 = new List<string>();
+		List<string> handledCommands = new List<string>();
 		foreach (GameCommandCls item in commandList_FromLogFile)
 		{
-			GameCommandCls gameCommandCls = null;
 			string ConsoleCommand = item.Befehl;
-			if (!list2.Contains(ConsoleCommand))
+			if (!handledCommands.Contains(ConsoleCommand))
 			{
 				// Lookup ignores case; the first match in the merge list wins.
-				gameCommandCls = Get_ElementByCommandName(gameCommandList_ToMerge, ConsoleCommand);
-				if (gameCommandCls != null)
+				GameCommandCls mergeCommand = Get_ElementByCommandName(gameCommandList_ToMerge, ConsoleCommand);
+				if (mergeCommand != null)
 				{
 					// Puts a wiki line break before a parenthesised note, e.g. "<x> (opt)" becomes
 					// "<x> <br/>(opt)"; only one to three spaces are handled.
@@ -156,25 +155,25 @@ public class LogFileParser
 						item.Parameter = item.Parameter.Replace(">   (", "> <br/>(");
 					}
 
-					item.Beschreibung = gameCommandCls.Beschreibung;
-					item.Gruppe = gameCommandCls.Gruppe;
+					item.Beschreibung = mergeCommand.Beschreibung;
+					item.Gruppe = mergeCommand.Gruppe;
 					// Log text has priority; the merge file's English text is used only when the
 					// log gave none.
 					if (string.IsNullOrEmpty(item.Description))//RIWO Org text
 					{
 						//No RIWO text from  Log file, fallback
 						//Use original RIWO text from external json merge file
-						item.Description = gameCommandCls.Description;
+						item.Description = mergeCommand.Description;
 					}
 				}
-				list2.Add(ConsoleCommand);
-				list.Add(item);
+				handledCommands.Add(ConsoleCommand);
+				mergedList.Add(item);
 			}
 		}
 		//######################
 
 
-		Generate_AllWikiTables(list, sStartupPath);
+		Generate_AllWikiTables(mergedList, sStartupPath);
 		return true;
 	}
 
@@ -186,43 +185,37 @@ public class LogFileParser
 			return false;
 		}
 		Generate_WikiTable(commandList, "Alle", sStartupPath);
-		Dictionary<string, List<GameCommandCls>> dictionary = new Dictionary<string, List<GameCommandCls>>();
+		Dictionary<string, List<GameCommandCls>> commandsByGroup = new Dictionary<string, List<GameCommandCls>>();
 		// Commands without a group go to "Sonstige"; a comma list like "A, B" puts the command
 		// into both groups A and B.
 		foreach (GameCommandCls command in commandList)
 		{
 			if (string.IsNullOrEmpty(command.Gruppe))
 			{
-				if (!dictionary.ContainsKey("Sonstige"))
+				if (!commandsByGroup.ContainsKey("Sonstige"))
 				{
-					dictionary["Sonstige"] = new List<GameCommandCls>();
+					commandsByGroup["Sonstige"] = new List<GameCommandCls>();
 				}
-				dictionary["Sonstige"].Add(command);
+				commandsByGroup["Sonstige"].Add(command);
 			}
 			else
 			{
-				string[] array;
-				array = command.Gruppe.Split(new char[]
-				{
-				','
-				}, StringSplitOptions.RemoveEmptyEntries);
+				string[] groupNames = command.Gruppe.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
 
-				foreach (string text in array)
+				foreach (string group in groupNames)
 				{
-					string text2 = text.Trim();
-					if (!dictionary.ContainsKey(text2))
+					string groupName = group.Trim();
+					if (!commandsByGroup.ContainsKey(groupName))
 					{
-						dictionary[text2] = new List<GameCommandCls>();
+						commandsByGroup[groupName] = new List<GameCommandCls>();
 					}
-					dictionary[text2].Add(command);
+					commandsByGroup[groupName].Add(command);
 				}
 			}
 		}
-		foreach (KeyValuePair<string, List<GameCommandCls>> item in dictionary)
+		foreach (KeyValuePair<string, List<GameCommandCls>> item in commandsByGroup)
 		{
-			string key = item.Key;
-			List<GameCommandCls> value = item.Value;
-			Generate_WikiTable(value, key, sStartupPath);
+			Generate_WikiTable(item.Value, item.Key, sStartupPath);
 		}
 		return true;
 	}
