@@ -220,34 +220,33 @@ public class LogFileParser
 		return true;
 	}
 	/// <summary>
-	/// Writes one table file per group and returns the markup, or "" without writing when the list
+	/// Writes the table file of one group and returns the markup, or "" without writing when the list
 	/// is empty.
 	/// </summary>
 	private string Generate_WikiTable(List<GameCommandCls> commandList, string sGruppenName, string sStartupPath)
 	{
 		string result = "";
-		if (commandList == null || !(commandList.Count > 0))
+		if (commandList == null || commandList.Count == 0)
 		{
 			//Nodata
 			return "";
 		}
-		string str2 = "Konsolenbefehle " + sGruppenName;
-		string text = " sortable";
-		string text2 = " mw-collapsible";
-		string text3 = " style=\"margin-left:1px;\" ";
-		string text4 = "";
+		string sTabellenName = "Konsolenbefehle " + sGruppenName;
+		string sSortable = " sortable";
+		string sCollapsible = " mw-collapsible";
+		string sStyle = " style=\"margin-left:1px;\" ";
+		string sCaption = "";
 		// Collapsible class is used only with a caption, and the caption is always empty here.
-		if (string.IsNullOrEmpty(text4))
+		if (string.IsNullOrEmpty(sCaption))
 		{
-			text2 = "";
+			sCollapsible = "";
 		}
-		result = "";
-		result = result + "{| class=\"wikitable" + text + text2 + "\" ";
-		result += text3;
+		result = result + "{| class=\"wikitable" + sSortable + sCollapsible + "\" ";
+		result += sStyle;
 		result += "\r\n";
-		if (!string.IsNullOrEmpty(text4))
+		if (!string.IsNullOrEmpty(sCaption))
 		{
-			result = result + "|+ " + text4 + " \r\n";
+			result = result + "|+ " + sCaption + " \r\n";
 			result += "|-";
 			result += "\r\n";
 		}
@@ -268,8 +267,8 @@ public class LogFileParser
 		result += "|} ";
 		result += "\r\n";
 		// The output folder must already exist; File.CreateText overwrites an existing file.
-		string tmpPath = $"{sStartupPath}\\output\\Konsolenbefehle\\{str2} - MediaWiki.txt";
-		using (StreamWriter streamWriter = File.CreateText(tmpPath))
+		string tablePath = $"{sStartupPath}\\output\\Konsolenbefehle\\{sTabellenName} - MediaWiki.txt";
+		using (StreamWriter streamWriter = File.CreateText(tablePath))
 		{
 			streamWriter.Write(result);
 		}
@@ -278,9 +277,9 @@ public class LogFileParser
 		//
 		if ((sGruppenName == "Alle") && (commandList.Count >= 90))
 		{
-			string tmpPath2 = $"{sStartupPath}\\output\\Konsolenbefehle\\commandList_Merged.json";
+			string jsonPath = $"{sStartupPath}\\output\\Konsolenbefehle\\commandList_Merged.json";
 			string serializedJson = JsonConvert.SerializeObject(commandList, Formatting.Indented);
-			using (StreamWriter streamWriter = File.CreateText(tmpPath2))
+			using (StreamWriter streamWriter = File.CreateText(jsonPath))
 			{
 				streamWriter.Write(serializedJson);
 			}
