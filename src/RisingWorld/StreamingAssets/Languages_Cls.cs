@@ -79,11 +79,9 @@ namespace RisingWorld.StreamingAssets
                 this.jsonLanguageObj = this.getLanguage_JsonObject();
             }
 
-            IList<JToken> myListToken = null;
             // Passing true for errorWhenNoMatch makes a missing path throw. Sections read outside
             // a try block will then stop the whole build.
-            myListToken = ((JToken)this.jsonLanguageObj).SelectToken(nodePath, true).Children().ToList<JToken>();
-            return myListToken;
+            return this.jsonLanguageObj.SelectToken(nodePath, true).Children().ToList();
         }
 
         public Dictionary<string, string> GetLanguageDictionary()
@@ -91,19 +89,17 @@ namespace RisingWorld.StreamingAssets
             // The build starts from an empty map, so nothing is kept from an earlier run.
             this.LangDictionary.Clear();
             this.LangDictionary = new Dictionary<string, string>();
-            IList<JToken> dicToken = null;
-
-            dicToken = this.SelectToken_List("npc");
+            IList<JToken> dicToken = this.SelectToken_List("npc");
             foreach (var item in dicToken)
             {
                 // Each child of a section is a property: its name is the internal key, and its
                 // value holds the translation.
                 JProperty keyValuePair = (JProperty)item;
                 String keyvalue_Key = keyValuePair.Name;
-                string _NAME = item.First()["name"].ToString();
+                string name = item.First()["name"].ToString();
                 // Add throws on a key that is already present. This is the first section, and keys
                 // inside one object are unique, so it cannot collide here.
-                LangDictionary.Add(keyvalue_Key, _NAME);
+                LangDictionary.Add(keyvalue_Key, name);
             }
 
             dicToken = this.SelectToken_List("blockid.block.category");
@@ -321,7 +317,7 @@ namespace RisingWorld.StreamingAssets
 
             // An empty path selects the root. Every top-level section is then scanned as a
             // fallback, and only keys still missing are added.
-            dicToken = ((JToken)this.jsonLanguageObj).SelectToken("", true).Children().ToList<JToken>();
+            dicToken = this.jsonLanguageObj.SelectToken("", true).Children().ToList();
             foreach (var item in dicToken)
             {
                 try
@@ -378,12 +374,10 @@ namespace RisingWorld.StreamingAssets
             // Rebuilds the map by inserting entries in ascending key order, e.g. "Ammo" before
             // "Bait". The result is a new instance, so earlier references to LangDictionary still
             // point to the unsorted map.
-            this.LangDictionary = (from obj in (from obj in this.LangDictionary
-                                                orderby obj.Key
-                                                select obj)
-                                   select obj).ToDictionary<KeyValuePair<string, string>, string, string>(obj => obj.Key, obj => obj.Value);
-            Dictionary<string, string> dicLang = this.LangDictionary;
-            return dicLang;
+            this.LangDictionary = (from obj in this.LangDictionary
+                                   orderby obj.Key
+                                   select obj).ToDictionary(obj => obj.Key, obj => obj.Value);
+            return this.LangDictionary;
         }
 
         /// <summary>
@@ -398,11 +392,11 @@ namespace RisingWorld.StreamingAssets
                 {
                     JProperty keyValuePair = (JProperty)item;
                     String key = keyValuePair.Name;
-                    string en = item.First()["name"].ToString();
-                    string de = item.First()["desc"].ToString();
-                    if (!string.IsNullOrEmpty(en) && !string.IsNullOrEmpty(de))
+                    string name = item.First()["name"].ToString();
+                    string desc = item.First()["desc"].ToString();
+                    if (!string.IsNullOrEmpty(name) && !string.IsNullOrEmpty(desc))
                     {
-                        addToDictionary(key, en);
+                        addToDictionary(key, name);
                     }
                 }
                 catch (Exception e)
